@@ -1,0 +1,20 @@
+using OnlineShoppingWebsite.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace OnlineShoppingWebsite.Controllers
+{
+    public class CategoryController : Controller
+    {
+        // GET: Category
+        Database1Entities3 db = new Database1Entities3(); //WebContext 'db'
+        public ActionResult Index(int id)
+        {
+            List<Product> c = db.Products.Where(x => x.Id.Equals(id)).ToList();
+            return View(c);
+        }
+    }
+}

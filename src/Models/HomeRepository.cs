@@ -1,0 +1,19 @@
+using System.Web;
+
+namespace OnlineShoppingWebsite.Models
+{
+    public class HomeRepository : IHomeRepository //class implements the actual method registerClient in the interface #3
+    {
+        //Called by Controller
+        public void registerClient(Client c)
+        {
+                using (Database1Entities3 cx = new Database1Entities3()) //Web Context name 'cx'
+            {
+                cx.Clients.Add(c);
+
+                //save
+                cx.SaveChanges();
+            }
+        }
+    }
+}
