@@ -1,4 +1,4 @@
-using System.Data;
+using Microsoft.EntityFrameworkCore;
 using System.Web;
 
 namespace OnlineShoppingWebsite.Models

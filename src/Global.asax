@@ -1,0 +1,1 @@
+<%@ Application Inherits="OnlineShoppingWebsite.MvcApplication" Language="C#" %>
