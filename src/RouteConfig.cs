@@ -7,7 +7,6 @@ namespace OnlineShoppingWebsite
     {
         public static void RegisterRoutes(RouteCollection routes)
         {
-            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             // Action names in lower case, as the controllers redirect to them and the views are named (file names are case-sensitive here)
             routes.MapRoute(
                 name: "Default",

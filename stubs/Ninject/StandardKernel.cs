@@ -46,7 +46,7 @@ namespace Ninject
             {
                 return create();
             }
-            if (!service.IsClass || service.IsAbstract || service.ContainsGenericParameters)
+            if (!service.IsClass || service.IsAbstract)
             {
                 return null;
             }
