@@ -3,5 +3,5 @@ CREATE TABLE Clients (Id INTEGER PRIMARY KEY AUTOINCREMENT, username TEXT NOT NU
 CREATE TABLE Admins (Id INTEGER PRIMARY KEY AUTOINCREMENT, Username TEXT NOT NULL, Password TEXT NOT NULL);
 CREATE TABLE Categories (Id INTEGER PRIMARY KEY AUTOINCREMENT, category1 TEXT NOT NULL);
 CREATE TABLE Carts (Id INTEGER PRIMARY KEY AUTOINCREMENT, customer_id INTEGER NOT NULL, productName TEXT, price INTEGER NOT NULL, category TEXT, quantity INTEGER NOT NULL);
-INSERT INTO Admins (Username, Password) VALUES ('admin', 'admin');
+INSERT INTO Admins (Username, Password) VALUES ('admin', 'acUNtyAsUCnGe/99v6b212jkGq/mu+IrYIkCOqPWHCs=');
 INSERT INTO Categories (category1) VALUES ('Electronics'), ('Books'), ('Clothes');

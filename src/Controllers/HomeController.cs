@@ -53,7 +53,7 @@ namespace OnlineShoppingWebsite.Controllers
             if (ModelState.IsValid)
             {
                 string name = Request["username"];
-                string pwd = Request["password"];  
+                string pwd = Models.Client.hash(name, Request["password"]);  
 
                 int c = cx.Clients.Where(x => x.username.Equals(name) && x.password.Equals(pwd)).Count();
                 int c3 = cx.Admins.Where(x => x.Username.Equals(name) && x.Password.Equals(pwd)).Count();

@@ -1,4 +1,7 @@
+using System;
 using System.ComponentModel.DataAnnotations;
+using System.Security.Cryptography;
+using System.Text;
 using System.Web;
 using System.Web.Mvc;
 
@@ -21,6 +24,21 @@ namespace OnlineShoppingWebsite.Models
 
         [DataType(DataType.CreditCard)]
         [Required(ErrorMessage = "Credit Card Number is empty)")]
-        public int creditCardNo { get; set; }
+        public long creditCardNo { get; set; }
+
+        /// <summary>
+        /// The stored form of a password: PBKDF2 salted with the user name, so a login still finds it by query.
+        /// </summary>
+        public static string hash(string username, string password)
+        {
+            if (password == null)
+            {
+                return null;
+            }
+            using (var pbkdf2 = new Rfc2898DeriveBytes(password, Encoding.UTF8.GetBytes("OnlineShoppingWebsite:" + username), 10000))
+            {
+                return Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
+        }
     }
 }

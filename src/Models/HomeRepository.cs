@@ -9,6 +9,7 @@ namespace OnlineShoppingWebsite.Models
         {
                 using (Database1Entities3 cx = new Database1Entities3()) //Web Context name 'cx'
             {
+                c.password = Client.hash(c.username, c.password);
                 cx.Clients.Add(c);
 
                 //save
