@@ -38,7 +38,7 @@ namespace OnlineShoppingWebsite.Controllers
 
                     string fileName = Path.GetFileName(file.FileName);
                     string fullPath = Path.GetFullPath(Path.Combine(imagesDir, fileName));
-                    if (!fullPath.StartsWith(imagesDir, StringComparison.OrdinalIgnoreCase))
+                    if (fileName == "" || !fullPath.StartsWith(imagesDir, StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
@@ -67,8 +67,10 @@ namespace OnlineShoppingWebsite.Controllers
         {
             if (Session["Admin"] != null)
             {
-                Database1Entities3 cx = new Database1Entities3();
-                return View(cx.Products.ToList());
+                using (Database1Entities3 cx = new Database1Entities3())
+                {
+                    return View(cx.Products.ToList());
+                }
             }
             else
             {
@@ -80,13 +82,15 @@ namespace OnlineShoppingWebsite.Controllers
         {
             if (Session["Admin"] != null)
             {
-                Database1Entities3 cx = new Database1Entities3();
-                Product p = cx.Products.Find(id); //Find method is used to search for a instance of product into the database
-                if (p == null)
+                using (Database1Entities3 cx = new Database1Entities3())
                 {
-                    return HttpNotFound();
+                    Product p = cx.Products.Find(id); //Find method is used to search for a instance of product into the database
+                    if (p == null)
+                    {
+                        return HttpNotFound();
+                    }
+                    return View(p); //view the page where the admin want to update the info of product 
                 }
-                return View(p); //view the page where the admin want to update the info of product 
             }
             else
             {
@@ -95,6 +99,7 @@ namespace OnlineShoppingWebsite.Controllers
         }
 
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult updateInfo(Product p)
         {
             if (Session["Admin"] != null)
