@@ -75,6 +75,10 @@ namespace OnlineShoppingWebsite.Controllers
             if (Session["session"] != null)
             {
                 int q = int.Parse(Request["quantity"]);
+                if (q < 1)
+                {
+                    return Redirect("/Client/Cart");
+                }
                 var p = (from x in db.Products where x.Id == id select x).First();
                 p.quantity = q;
                 List<Product> l = (List<Product>)Session["cart"];
@@ -136,8 +140,13 @@ namespace OnlineShoppingWebsite.Controllers
             }
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult buy()
         {
+            if (Session["session"] == null)
+            {
+                return Redirect("/Home/Error");
+            }
             List<Product> l = (List<Product>)Session["cart"];
             int i = 0;
             foreach(var x in l)
@@ -160,6 +169,8 @@ namespace OnlineShoppingWebsite.Controllers
                 db.SaveChanges();
                 i++;
             }
+            Session["cart"] = new List<Product>(); // the bought cart is emptied
+            Session["total"] = 0;
 
             return Redirect("/Client/index");
         } 
