@@ -13,7 +13,8 @@ namespace OnlineShoppingWebsite.Controllers
         Database1Entities3 db = new Database1Entities3(); //WebContext 'db'
         public ActionResult Index(int id)
         {
-            List<Product> c = db.Products.Where(x => x.Id.Equals(id)).ToList();
+            string cat = db.Categories.Where(x => x.Id == id).Select(x => x.category1).FirstOrDefault();
+            List<Product> c = db.Products.Where(x => x.category.Equals(cat)).ToList();
             return View(c);
         }
     }
