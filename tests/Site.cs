@@ -36,8 +36,8 @@ namespace OnlineShoppingWebsite.Tests
             Admin.Login("admin", "admin");
         }
 
-        // Adds a product through the admin's form, with an image; answers where the site goes next.
-        public string AddProduct(string name, string category, string quantity = "10")
+        // Adds a product through the admin's form, with an image or with none chosen; answers where the site goes next.
+        public string AddProduct(string name, string category, string quantity = "10", bool image = true)
         {
             var form = new MultipartFormDataContent();
             form.Add(new StringContent(Admin.Token("/Admin/addProduct")), "__RequestVerificationToken");
@@ -46,7 +46,9 @@ namespace OnlineShoppingWebsite.Tests
             form.Add(new StringContent(quantity), "quantity");
             form.Add(new StringContent("Acme"), "companyName");
             form.Add(new StringContent(category), "category");
-            form.Add(new ByteArrayContent(new byte[] { 1, 2, 3 }), "image", name + ".png");
+            var file = new ByteArrayContent(new byte[] { 1, 2, 3 });
+            file.Headers.Add("Content-Disposition", "form-data; name=\"image\"; filename=\"" + (image ? name + ".png" : "") + "\"");
+            form.Add(file);
             return Admin.Where(Admin.Client.PostAsync("/Admin/add", form).Result);
         }
 
@@ -143,7 +145,7 @@ namespace OnlineShoppingWebsite.Tests
 
         public string Register(string username, string password)
         {
-            return Post("/Home/RegisterClient", "__RequestVerificationToken", Token("/Home/Register"), "username", username, "password", password, "email", username + "@example.com", "creditCardNo", "1234");
+            return Post("/Home/RegisterClient", "__RequestVerificationToken", Token("/Home/Register"), "username", username, "password", password, "email", username + "@example.com", "creditCardNo", "4111111111111111");
         }
     }
 }

@@ -37,6 +37,9 @@ namespace OnlineShoppingWebsite.Tests
             Assert.Equal("false", visitor.Page("/Home/CheckUserName?username=ann"));
             Assert.Equal("/", visitor.Register("ann", "secret"));
             Assert.Equal("true", visitor.Page("/Home/CheckUserName?username=ann"));
+            string stored = site.Sql("select password, creditCardNo from Clients where username = 'ann'");
+            Assert.DoesNotContain("secret", stored);
+            Assert.Contains("|4111111111111111", stored);
             Assert.Equal("/Client/index", visitor.Login("ann", "secret"));
             Assert.Contains("Total: 0", visitor.Page("/Client/Cart"));
         }
@@ -71,9 +74,11 @@ namespace OnlineShoppingWebsite.Tests
         {
             site.AddProduct("Novel", "Books");
             site.AddProduct("Shirt", "Clothes");
+            site.AddProduct("Poem", "Books");
             string page = new Browser(site).Page("/Home/category/2");
             Assert.Contains("Novel", page);
             Assert.DoesNotContain("Shirt", page);
+            Assert.Equal(page, new Browser(site).Page("/Category/Index/2"));
         }
 
         [Fact]
@@ -101,6 +106,7 @@ namespace OnlineShoppingWebsite.Tests
         {
             var client = new Browser(site);
             Assert.Equal("/Home/Error", client.Go("/Client/index"));
+            Assert.Equal("/Home/Error", client.Post("/Client/buy", "__RequestVerificationToken", client.Token("/Home/login")));
             client = LoggedIn("carl");
             foreach (string page in new[] { "index", "Client", "Contact", "search", "category/1" })
             {
@@ -131,7 +137,8 @@ namespace OnlineShoppingWebsite.Tests
             site.AddProduct("Mug", "Clothes", "10");
             var client = LoggedIn("eve");
             client.Post("/Client/addToCart/" + site.Id("Mug"), "quantity", "4");
-            Assert.Equal("/Client/index", client.Go("/Client/buy"));
+            Assert.Equal("/Client/index", client.Post("/Client/buy", "__RequestVerificationToken", client.Token("/Client/Cart")));
+            Assert.Contains("Total: 0", client.Page("/Client/Cart"));
             string id = Regex.Match(site.Sql("select Id, username from Clients"), "(\\d+)\\|eve").Groups[1].Value;
             Assert.Contains(id + "|Mug|4", site.Sql("select customer_id, productName, quantity from Carts"));
             Assert.Contains("Mug|6", site.Sql("select productName, quantity from Products"));
@@ -154,6 +161,8 @@ namespace OnlineShoppingWebsite.Tests
             Assert.Equal("/Admin/index", site.AddProduct("Clock", "Electronics"));
             Assert.True(File.Exists(Path.Combine(site.Root, "Images", "Clock.png")));
             Assert.Contains("<img src=\"/Images/Clock.png\"", new Browser(site).Page("/"));
+            Assert.Equal("/Admin/index", site.AddProduct("Lamp", "Electronics", image: false));
+            Assert.Contains("<td>Lamp</td>", new Browser(site).Page("/"));
         }
 
         [Fact]
@@ -168,18 +177,13 @@ namespace OnlineShoppingWebsite.Tests
         {
             site.AddProduct("Fan", "Electronics");
             string id = site.Id("Fan").ToString();
-            string image = Regex.Match(site.Admin.Page("/Admin/update/" + id), "name=\"imagepath\" value=\"([^\"]*)\"").Groups[1].Value;
-            Assert.Equal("/Admin/index", site.Admin.Post("/Admin/updateInfo", "Id", id, "imagepath", image, "productName", "Fan2", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
+            string page = site.Admin.Page("/Admin/update/" + id), token = site.Admin.Token("/Admin/update/" + id);
+            string image = Regex.Match(page, "name=\"imagepath\" value=\"([^\"]*)\"").Groups[1].Value;
+            Assert.Equal("500", site.Admin.Post("/Admin/updateInfo", "Id", id, "imagepath", image, "productName", "Fan2", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
+            Assert.Equal("/Admin/index", site.Admin.Post("/Admin/updateInfo", "__RequestVerificationToken", token, "Id", id, "imagepath", image, "productName", "Fan2", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
             Assert.Contains("Fan2|7|3|~/Images/Fan.png", site.Sql("select productName, price, quantity, imagepath from Products"));
-            Assert.Equal("/Admin/update/" + id, site.Admin.Post("/Admin/updateInfo", "Id", id, "productName", "", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
+            Assert.Equal("/Admin/update/" + id, site.Admin.Post("/Admin/updateInfo", "__RequestVerificationToken", token, "Id", id, "productName", "", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
             Assert.Equal("404", site.Admin.Go("/Admin/update/9999"));
-        }
-
-        [Fact]
-        public void CategoryListShowsTheSelectedProduct()
-        {
-            site.AddProduct("Desk", "Books");
-            Assert.Contains("<td>Desk</td>", new Browser(site).Page("/Category/Index/" + site.Id("Desk")));
         }
 
         [Fact]
