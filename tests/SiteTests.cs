@@ -177,9 +177,9 @@ namespace OnlineShoppingWebsite.Tests
         {
             site.AddProduct("Fan", "Electronics");
             string id = site.Id("Fan").ToString();
-            string page = site.Admin.Page("/Admin/update/" + id), token = site.Admin.Token("/Admin/update/" + id);
-            string image = Regex.Match(page, "name=\"imagepath\" value=\"([^\"]*)\"").Groups[1].Value;
-            Assert.Equal("500", site.Admin.Post("/Admin/updateInfo", "Id", id, "imagepath", image, "productName", "Fan2", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
+            string image = Regex.Match(site.Admin.Page("/Admin/update/" + id), "name=\"imagepath\" value=\"([^\"]*)\"").Groups[1].Value;
+            string token = site.Admin.Token("/Admin/update/" + id);
+            Assert.Equal("500", site.Admin.Post("/Admin/updateInfo", "Id", id, "productName", "Fan2"));
             Assert.Equal("/Admin/index", site.Admin.Post("/Admin/updateInfo", "__RequestVerificationToken", token, "Id", id, "imagepath", image, "productName", "Fan2", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
             Assert.Contains("Fan2|7|3|~/Images/Fan.png", site.Sql("select productName, price, quantity, imagepath from Products"));
             Assert.Equal("/Admin/update/" + id, site.Admin.Post("/Admin/updateInfo", "__RequestVerificationToken", token, "Id", id, "productName", "", "price", "7", "quantity", "3", "companyName", "Acme", "category", "Electronics"));
