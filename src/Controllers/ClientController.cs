@@ -148,26 +148,22 @@ namespace OnlineShoppingWebsite.Controllers
                 return Redirect("/Home/Error");
             }
             List<Product> l = (List<Product>)Session["cart"];
-            int i = 0;
             foreach(var x in l)
             {
                 Cart c1 = new Cart();
                 c1.customer_id = (int)Session["session"];
-                c1.productName = l[i].productName;
-                c1.price = l[i].price;
-                c1.category = l[i].category;
-                c1.quantity = l[i].quantity;
+                c1.productName = x.productName;
+                c1.price = x.price;
+                c1.category = x.category;
+                c1.quantity = x.quantity;
                 db.Carts.Add(c1);
                 db.SaveChanges();
-                i++;
             }
-            i = 0;
             foreach(var x in l)
             {
-                Product p = db.Products.Find(l[i].Id);
-                p.quantity = p.quantity - l[i].quantity;
+                Product p = db.Products.Find(x.Id);
+                p.quantity = p.quantity - x.quantity;
                 db.SaveChanges();
-                i++;
             }
             Session["cart"] = new List<Product>(); // the bought cart is emptied
             Session["total"] = 0;
