@@ -11,7 +11,7 @@ namespace OnlineShoppingWebsite.Controllers
     {
         // GET: Admin
 
-        IAdminRepository repo; //interface#1
+        IAdminRepository repo;
 
         //Constructor injection
         public AdminController(IAdminRepository admin)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using System.Linq;
 
 namespace OnlineShoppingWebsite.Controllers
 {
@@ -122,7 +121,7 @@ namespace OnlineShoppingWebsite.Controllers
         {
             if (ModelState.IsValid)
             {
-                repo.registerClient(c); //Call method#3
+                repo.registerClient(c);
                 //redirect to login
                 return RedirectToAction("index");
             }

@@ -2,7 +2,7 @@ using System.Web;
 
 namespace OnlineShoppingWebsite.Models
 {
-    public class HomeRepository : IHomeRepository //class implements the actual method registerClient in the interface #3
+    public class HomeRepository : IHomeRepository //class implements the method registerClient of the interface
     {
         //Called by Controller
         public void registerClient(Client c)

@@ -29,8 +29,8 @@ namespace OnlineShoppingWebsite.Models
             this.productName = name;
             this.price = price;
             this.quantity = quantity;
-            // Empty strings still fail Required, so an item built here is invalid until category,
-            // company and image path are filled in.
+            // Empty strings still fail Required, so an item built here is invalid until category
+            // and company are filled in.
             this.category = "";
             this.imagepath = "";
             this.companyName = "";
